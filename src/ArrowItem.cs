@@ -289,7 +289,7 @@ public class ArrowItem : MonoBehaviour
         {
             // Outside the tutorial, only a player with zero experience sees the protect hint, and
             // only while their own player holds the ball.
-            if (LocalDataManager.GetLocalData(LocalDataType.Exp) == 0)
+            if (LocalDataManager.GetLocalData(LocalDataType.Exp, 0) == 0)
             {
                 if (Ball.Instance != null && Ball.Instance.Catcher != null && Ball.Instance.Catcher.teamType == E_TeamType.Player && Ball.Instance.Catcher.actorType == E_ActorType.MyPlayer)
                 {
