@@ -235,7 +235,7 @@ public class AnimatorController : MonoBehaviour
                                 float actorRunAnimaSpeed = Mathf.Lerp(0.5f, runAnimSpeed, Num);
                                 PlayAnimation(MyAnimationName.Run, actorRunAnimaSpeed);
                             }
-                            state = isCatcher ? E_MoveType.Hold : E_MoveType.Run;
+                            state = isCatcher ? E_MoveType.Hold : E_MoveType.Runing;
                             if (state == E_MoveType.Hold)
                             {
                                 actor.SetLineFx();

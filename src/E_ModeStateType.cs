@@ -9,5 +9,6 @@ public enum E_ModeStateType
     Time,
     Playoff,
     Tournament,
-    Tutorial
+    Tutorial,
+    Five
 }

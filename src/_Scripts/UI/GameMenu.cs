@@ -43,6 +43,7 @@ namespace _Scripts.UI
 
         public override void OnEnter()
         {
+            manager = GameManager.Instance.modeManager;
             base.OnEnter();
 
             // Resets the mode and name-picking state so each match starts fresh and gets a new
@@ -67,8 +68,6 @@ namespace _Scripts.UI
 
             tutorObjNew.SetActive(false);
 
-            // manager is set in UpdateItem, so it is null here on the very first entry, until
-            // UpdateItem has run once.
             if (manager.type == E_ModeStateType.Five)
             {
                 fiveLabelName.text = GameManager.Instance.fakeRankManager.GetRandomName();

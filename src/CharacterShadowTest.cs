@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CharacterShadowTest : MonoBehaviour
+{
+    public void Show()
+    {
+        enabled = true;
+    }
+}
