@@ -58,6 +58,7 @@ namespace _Scripts.UI
         public void RetryAction()
         {
             AudioManager.Instance.PlaySound(SoundIds.Ui_click);
+            ADManager.Instance.ShowRewardedVideo((done, ad) => AdDone());
         }
                 
         void Update()

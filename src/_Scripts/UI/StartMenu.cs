@@ -243,6 +243,7 @@ namespace _Scripts.UI
         public void RankAction()
         {
             AudioManager.Instance.PlaySound(SoundIds.Ui_open);
+            ShellManager.Instance.ShowDialogRank();
         }
 
         /// <summary>
@@ -304,6 +305,11 @@ namespace _Scripts.UI
         // ReSharper enable once InconsistentNaming
         public void ShowAd()
         {
+            GetAdTime();
+            if (adTime <= 0)
+            {
+                ADManager.Instance.ShowRewardedVideo((done, ad) => AdDone());
+            }
         }
 
         /// <summary>

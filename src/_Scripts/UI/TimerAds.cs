@@ -27,6 +27,7 @@ namespace _Scripts.UI
         {
             timer =
             starttimer;
+            GetCoins.onClick.AddListener(() => ADManager.Instance.ShowRewardedVideo(CompleteMethod));
         }
 
         // Update is called once per frame

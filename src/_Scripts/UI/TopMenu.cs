@@ -41,6 +41,7 @@ namespace _Scripts.UI
         public void PurchaseAction()
         {
             AudioManager.Instance.PlaySound(SoundIds.Ui_open);
+            ShellManager.Instance.ShowDialogPurchase();
         }
         
         // ReSharper disable once InconsistentNaming
