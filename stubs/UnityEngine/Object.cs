@@ -279,15 +279,6 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-            {
-                routine.done = true;
-                routines.Remove(routine);
-            }
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine co in routines)
