@@ -51,6 +51,7 @@ public class ChangeUI : MonoBehaviour
     private void playAnima()
     {
         gameObject.SetActive(true);
+        isHide = false;
         
         bg01Tween.enabled = false;
         bg02Tween.enabled = false;
