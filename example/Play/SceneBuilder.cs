@@ -24,6 +24,10 @@ public static class SceneBuilder
         AudioManager audio = gm.AddComponent<AudioManager>();
         audio.soundIds = (SoundIds[])Enum.GetValues(typeof(SoundIds));
         audio.audioSources = audio.soundIds.Select(s => W<AudioSource>(gm.transform, s.ToString())).ToArray();
+        foreach (AudioSource music in audio.audioSources.Where(a => a.name.StartsWith("Bgm_")))
+        {
+            music.loop = true;
+        }
         gm.AddComponent<ModeStateManager>().defaultType = timeMode ? E_ModeStateType.Time : E_ModeStateType.Five;
         gm.AddComponent<StatusManager>();
         gm.AddComponent<FakeRankManager>();
