@@ -1,64 +1,14 @@
-using System;
-using System.Linq;
 using _Scripts.CsvDataUtil;
 using _Scripts.FSM;
 using _Scripts.UI;
 using _Scripts.UI._UIBase;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 // Rounds and the three modes, played through the scene that the host builds.
 public class GameTests
 {
-    static GameManager gm => GameManager.Instance;
-
-    static void Frames(int n)
-    {
-        for (int i = 0; i < n; i++)
-        {
-            Engine.Frame();
-        }
-    }
-
-    static T Find<T>() where T : Component
-    {
-        return Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<T>()).FirstOrDefault(c => c != null);
-    }
-
-    static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 2000 && !done(); i++)
-        {
-            Engine.Frame();
-        }
-        Assert.True(done());
-    }
-
-    static void StartGame(bool timeMode, bool tutorDone = true)
-    {
-        Engine.Reset();
-        SceneBuilder.Build(timeMode);
-        if (tutorDone)
-        {
-            LocalDataManager.SetLocalData(LocalDataType.Tutor, true);
-        }
-        Frames(5);
-        ShellManager.Instance.SetActiveMenu(E_MenuType.GameMenu);
-        Frames(2);
-    }
-
-    // Puts the ball in the hands of actorList[index] just short of its dunk line, and plays the
-    // dunk to its end.
-    static void Dunk(int index)
-    {
-        Actor a = gm.actorList[index];
-        a.transform.position = new Vector3(0, 0, index == 0 ? 52 : -52);
-        a.transform.rotation = Quaternion.Euler(0, index == 0 ? 0 : 180, 0);
-        gm.actorList[1 - index].transform.position = new Vector3(50, 0, 0);
-        Ball.Instance.Catcher = a;
-        Until(() => gm.State == GameManager.E_State.Half);
-    }
-
     [Fact]
     public void DunkScoresAndFiveWinMovesOn()
     {

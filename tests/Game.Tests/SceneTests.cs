@@ -1,6 +1,5 @@
 using _Scripts.UI;
 using _Scripts.UI._UIBase;
-using UnityEngine;
 using Xunit;
 
 // The engine is static: the tests run one at a time.
@@ -11,12 +10,7 @@ public class SceneTests
     [Fact]
     public void SceneOpensOnTheStartMenu()
     {
-        Engine.Reset();
-        SceneBuilder.Build(false);
-        for (int i = 0; i < 10; i++)
-        {
-            Engine.Frame();
-        }
+        TestScene.Open();
         Assert.IsType<StartMenu>(ShellManager.Instance.activeMenu);
     }
 }
