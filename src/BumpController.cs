@@ -12,7 +12,6 @@ public class BumpController : MonoBehaviour
 {
     public float speed;
     private float maxSpeed = 35;
-    private float holdSpeed = 22;
     private float acceleration = 25;
     private float deceleration = 80;
     private float bumpDistance = 6;
@@ -55,7 +54,7 @@ public class BumpController : MonoBehaviour
         if (dir.magnitude > 0.1f)
         {
             transform.rotation = Quaternion.LookRotation(new Vector3(dir.x, 0, dir.y));
-            speed = Mathf.Min(speed + acceleration * Time.deltaTime, isCatcher ? holdSpeed : maxSpeed);
+            speed = Mathf.Min(speed + acceleration * Time.deltaTime, maxSpeed);
         }
         else
         {
@@ -114,7 +113,7 @@ public class BumpController : MonoBehaviour
     public void Hit(E_MoveType type, Vector3 dir)
     {
         actor.MoveType = type;
-        hitTime = 0.5f;
+        hitTime = type == E_MoveType.Fly ? 0.5f : 0.3f;
         speed = 0;
         flyDir = dir;
     }

@@ -67,6 +67,8 @@ public class GameTests
         Frames(20);
         Assert.NotEqual(E_MoveType.Fly, ai.MoveType);
         Assert.NotEqual(E_MoveType.Bump, player.MoveType);
+        // The striker is up again before the dropped ball lands on it: the strike takes the ball.
+        Assert.Equal(player, Ball.Instance.Catcher);
     }
 
     [Fact]
