@@ -7,7 +7,6 @@ using static TestScene;
 // Issue 8: the rewarded videos, each joined to its flow.
 public class AdTests
 {
-    static int Money => LocalDataManager.GetLocalData(LocalDataType.Money, 0);
     static int reward => GlobalCsv.Get().diaCountAD;
 
     [Fact]

@@ -9,11 +9,7 @@ using static TestScene;
 // Issue 6: the menus, dialogs, back key and transition, through ShellManager.
 public class ShellTests
 {
-    static ShellManager shell => ShellManager.Instance;
-    static StartMenu start => (StartMenu)shell.menuMap[E_MenuType.StartMenu];
-    static TopMenu top => (TopMenu)shell.menuMap[E_MenuType.TopMenu];
     static AudioSource music => AudioManager.Instance.audioSources[Array.IndexOf(AudioManager.Instance.soundIds, SoundIds.Bgm_ui)];
-    static int Money => LocalDataManager.GetLocalData(LocalDataType.Money, 0);
 
     static void Escape()
     {

@@ -9,9 +9,6 @@ using static TestScene;
 // Issue 7: the shop items, the new flags, the leaderboard rows and the purchase packs.
 public class ShopTests
 {
-    static ShellManager shell => ShellManager.Instance;
-    static StartMenu start => (StartMenu)shell.menuMap[E_MenuType.StartMenu];
-    static TopMenu top => (TopMenu)shell.menuMap[E_MenuType.TopMenu];
     static ShopHeader header => (ShopHeader)shell.headerMap[E_HeaderType.ShopHeader];
     static ShopItem item => shell.activeMenu.GetComponentInChildren<ShopItem>();
 

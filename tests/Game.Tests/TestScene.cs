@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using _Scripts.UI;
 using _Scripts.UI._UIBase;
 using UnityEngine;
 using Xunit;
@@ -8,6 +9,10 @@ using Xunit;
 public static class TestScene
 {
     public static GameManager gm => GameManager.Instance;
+    public static ShellManager shell => ShellManager.Instance;
+    public static StartMenu start => (StartMenu)shell.menuMap[E_MenuType.StartMenu];
+    public static TopMenu top => (TopMenu)shell.menuMap[E_MenuType.TopMenu];
+    public static int Money => LocalDataManager.GetLocalData(LocalDataType.Money, 0);
 
     public static void Frames(int n)
     {
