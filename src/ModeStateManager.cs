@@ -124,9 +124,7 @@ public class ModeStateManager : MonoBehaviour
                 LocalDataManager.SetLocalData(LocalDataType.Tutor, true);
                 type = defaultType;
                 Ball.Instance.ResetResult();
-                GameManager.Instance.HideAllActor();
-                ShellManager.Instance.isEndGame = true;
-                ShellManager.Instance.SetActiveMenu(E_MenuType.StartMenu);
+                ShellManager.Instance.BackToStartMenu();
             }
         }
         else if (type == E_ModeStateType.Time)

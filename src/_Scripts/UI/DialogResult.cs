@@ -27,9 +27,7 @@ namespace _Scripts.UI
 
         private void Back()
         {
-            GameManager.Instance.HideAllActor();
-            ShellManager.Instance.isEndGame = true;
-            ShellManager.Instance.SetActiveMenu(E_MenuType.StartMenu);
+            ShellManager.Instance.BackToStartMenu();
             // After a win the player is asked to rate, until they have.
             if (isWin && !LocalDataManager.IsHaveRate())
             {

@@ -127,14 +127,23 @@ namespace _Scripts.UI._UIBase
                 ShowDialogQuitGame(() =>
                 {
                     GameManager.Instance.HideAllActor();
-                    isEndGame = true;
-                    PlayBlackDelay(() => SetActiveMenu(E_MenuType.StartMenu));
+                    PlayBlackDelay(BackToStartMenu);
                 });
             }
             else
             {
                 SetActiveMenu(E_MenuType.StartMenu);
             }
+        }
+
+        /// <summary>
+        /// Leaves a game: the actors hide and the start menu comes back with the ready camera.
+        /// </summary>
+        public void BackToStartMenu()
+        {
+            GameManager.Instance.HideAllActor();
+            isEndGame = true;
+            SetActiveMenu(E_MenuType.StartMenu);
         }
 
         public void UpdateGameMenu()
