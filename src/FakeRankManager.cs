@@ -46,15 +46,17 @@ public class FakeRankManager : MonoBehaviour
     {
         int exp = LocalDataManager.GetLocalData(LocalDataType.Exp, 0);
         int place = GetPlayerRank();
+        int rankFirst = LocalDataManager.GetLocalData(LocalDataType.RankFirst, 9999);
         System.Random rd = new System.Random(0);
         List<RankNode> list = new List<RankNode>();
         for (int i = 0; i < Mathf.Max(150, place + 25); i++)
         {
             RankNode node;
             node.id = rd.Next(Names.Count);
-            // About the score a player at this place would have, kept above the player's score
-            // before the player's place and below it after, so the list stays best first.
-            node.score = (10100 - i) / 10 + periods * 2;
+            // The score a player at this place would have (10 places an exp point, as the
+            // player's own), kept above the player's score before the player's place and below it
+            // after, so the list stays best first.
+            node.score = Mathf.Max(0, (rankFirst - 1 - i) / 10) + periods * 2;
             if (i < place - 1)
             {
                 node.score = Mathf.Max(node.score, exp);
