@@ -42,6 +42,9 @@ public class GameTests
         Frames(60);
         Find<DialogFiveGame>().CloseAction();
         Until(() => gm.modeManager.isInit && Find<DialogFiveGame>() == null);
+        // GameMenu, entered again, shows its panel.
+        Frames(60);
+        Assert.Equal(0, shell.menuMap[E_MenuType.GameMenu].mainController.transform.localPosition.y);
         gm.modeManager.fiveNum = 4;
         Dunk(0);
         Until(() => Find<DialogResult>() != null);

@@ -69,10 +69,11 @@ namespace _Scripts.UI._UIBase
 
         /// <summary>
         /// activeMenu is set before the new menu's OnEnter; TopMenu enters after it and reads it.
+        /// The active menu asked for again is not exited, only entered again.
         /// </summary>
         public void SetActiveMenu(E_MenuType type)
         {
-            if (activeMenu != null)
+            if (activeMenu != null && activeMenu != menuMap[type])
             {
                 activeMenu.OnExit();
             }
