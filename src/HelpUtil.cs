@@ -5,11 +5,11 @@ using UnityEngine;
 /// </summary>
 public static class HelpUtil
 {
-    public static readonly Vector3 defPlayerPos = new Vector3(0, 0, 60);
-    public static readonly Vector3 defEnemyPos = new Vector3(0, 0, -60);
+    public static readonly Vector3 defPlayerPos = new Vector3(0, 0, 92);
+    public static readonly Vector3 defEnemyPos = new Vector3(0, 0, -92);
     public const float radius = 5;
     public const float sizeX = 60;
-    public const float sizeY = 80;
+    public const float sizeY = 100;
     public const float AimX = 15;
     public const float AimY = 50;
 

@@ -35,6 +35,6 @@ public class DataTests
         Assert.Equal(2, CsvUtils.GetDunkCamera(new Vector3(-30, 0, 40)).id);
         Assert.Equal(3, CsvUtils.GetDunkCamera(new Vector3(30, 0, 40)).id);
         // Outside every zone: the first row.
-        Assert.Equal(1, CsvUtils.GetDunkCamera(new Vector3(0, 0, 95)).id);
+        Assert.Equal(1, CsvUtils.GetDunkCamera(new Vector3(0, 0, 105)).id);
     }
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using _Scripts.CsvDataUtil;
 using _Scripts.FSM;
 using _Scripts.UI;
@@ -98,6 +99,20 @@ public class GameTests
         Until(() => ShellManager.Instance.activeMenu is StartMenu);
         Assert.True(LocalDataManager.GetLocalData(LocalDataType.Tutor, false));
         Assert.Equal(E_ModeStateType.Five, gm.modeManager.type);
+    }
+
+    [Fact]
+    public void TutorialFootstepsEndPastTheDunkLine()
+    {
+        StartGame(false, false);
+        Actor player = gm.actorList[0];
+        Ball.Instance.Catcher = player;
+        Frames(2);
+        Vector3[] steps = Engine.Objects.Where(o => o.activeInHierarchy && o.name == "TutorStep(Clone)").Select(o => o.transform.position).ToArray();
+        // The footsteps' end lies one step past the last.
+        player.transform.position = 2 * steps[4] - steps[3];
+        Frames(2);
+        Assert.Equal(E_MoveType.Dunk, player.MoveType);
     }
 
     [Fact]
