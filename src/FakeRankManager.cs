@@ -47,7 +47,7 @@ public class FakeRankManager : MonoBehaviour
         int exp = LocalDataManager.GetLocalData(LocalDataType.Exp, 0);
         int place = GetPlayerRank();
         int rankFirst = LocalDataManager.GetLocalData(LocalDataType.RankFirst, 9999);
-        System.Random rd = new System.Random(0);
+        System.Random rd = new System.Random(LocalDataManager.GetLocalData(LocalDataType.RankNameIndex, 0));
         List<RankNode> list = new List<RankNode>();
         for (int i = 0; i < Mathf.Max(150, place + 25); i++)
         {

@@ -76,6 +76,9 @@ void Do(string[] a)
         case "press":
             (go.GetComponent<UIEventListener>()?.onPress ?? throw new Exception(a[1] + " takes no press"))(go, a[2] == "1");
             break;
+        case "drag" when go.GetComponent<UIScrollView>() != null:
+            go.GetComponent<UIScrollView>().Drag(new Vector2(F(2), F(3)));
+            break;
         case "drag":
             (go.GetComponent<UIEventListener>()?.onDrag ?? throw new Exception(a[1] + " takes no drag"))(go, new Vector2(F(2), F(3)));
             break;
@@ -102,11 +105,14 @@ GameObject Find(string name, bool activeOnly)
         ?? throw new Exception("no object " + name);
 }
 
-// A public method of the active component named type, with the words converted to its parameters.
+// A public method of the active component named type (the last one; TYPE#N the Nth from 0, in the order
+// show lists them), with the words converted to its parameters.
 void Call(string type, string method, string[] words)
 {
-    Component c = Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Component>())
-        .LastOrDefault(x => x.GetType().Name == type && (!(x is Behaviour be) || be.enabled)) ?? throw new Exception("no active " + type);
+    string[] t = type.Split('#');
+    var all = Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Component>())
+        .Where(x => x.GetType().Name == t[0] && (!(x is Behaviour be) || be.enabled));
+    Component c = (t.Length > 1 ? all.ElementAtOrDefault(int.Parse(t[1])) : all.LastOrDefault()) ?? throw new Exception("no active " + type);
     MethodInfo m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Count(p => !p.HasDefaultValue) <= words.Length
         && words.Length <= x.GetParameters().Length) ?? throw new Exception("no method " + type + "." + method + " taking " + words.Length);
     m.Invoke(c, m.GetParameters().Select((p, i) => i >= words.Length ? p.DefaultValue : p.ParameterType.IsEnum

@@ -64,7 +64,7 @@ public static class SceneBuilder
             Go(pos, v, p);
             Go(dir, v, d);
         }
-        W<Camera>(cam.transform, "MainCamera").fieldOfView = 60;
+        W<Camera>(cam.transform, "MainCamera").fieldOfView = 90;
         cam.AddComponent<GameCamera>();
         cam.AddComponent<CameraBehaviour>();
         cam.SetActive(true);

@@ -51,8 +51,17 @@ public class UIAnchor : MonoBehaviour
 {
 }
 
+// A vertical list: a drag moves the panel, and the wrap content under it re-sorts its rows.
 public class UIScrollView : MonoBehaviour
 {
+    public void Drag(Vector2 delta)
+    {
+        transform.localPosition += new Vector3(0, delta.y, 0);
+        foreach (UIWrapContent wrap in GetComponentsInChildren<UIWrapContent>())
+        {
+            wrap.SortBasedOnScrollMovement();
+        }
+    }
 }
 
 // Moves the panel to the target at once.

@@ -15,10 +15,12 @@ public class GameTests
     {
         StartGame(false);
         int exp = LocalDataManager.GetLocalData(LocalDataType.Exp, 0);
+        float fieldOfView = GameCamera.Instance.MainCamera.fieldOfView;
         Dunk(0);
         Assert.Equal(1, gm.modeManager.scorePlayer);
         Assert.Equal(E_TeamType.Player, gm.lastWinTeamType);
         Until(() => Find<DialogFiveGame>() != null);
+        Assert.Equal(fieldOfView, GameCamera.Instance.MainCamera.fieldOfView);
         Assert.Equal(1, gm.modeManager.fiveNum);
         Assert.Equal(exp + GlobalCsv.Get().winExp, LocalDataManager.GetLocalData(LocalDataType.Exp, 0));
     }

@@ -91,14 +91,26 @@ public class ShopTests
         rows = OpenRank(1006, 88);
         Assert.Equal("126", Assert.Single(rows, r => r.labelName.text == "PLAYER").labelRank.text);
         UIWrapContent wrap = Find<DialogRank>().wrapContent;
-        wrap.transform.parent.localPosition = new Vector3(0, 100 * wrap.itemSize, 0);
-        wrap.SortBasedOnScrollMovement();
+        UIScrollView scroll = wrap.GetComponentInParent<UIScrollView>();
+        scroll.Drag(new Vector2(0, 100 * wrap.itemSize - scroll.transform.localPosition.y));
         Assert.True(rows[0].gapObj.activeSelf);
         Assert.Equal("102", rows[1].labelRank.text);
-        wrap.transform.parent.localPosition = Vector3.zero;
-        wrap.SortBasedOnScrollMovement();
+        scroll.Drag(new Vector2(0, -100 * wrap.itemSize));
         Assert.Equal(Enumerable.Range(1, 10).Select(i => i.ToString()), rows.Select(r => r.labelRank.text));
         Assert.DoesNotContain(rows, r => r.gapObj.activeSelf || r.labelName.text == "PLAYER");
+    }
+
+    [Fact]
+    public void RankNamesAreEachPlayersOwn()
+    {
+        Open();
+        int[] Names(int index)
+        {
+            LocalDataManager.SetLocalData(LocalDataType.RankNameIndex, index);
+            return gm.fakeRankManager.GetRankList(0).Select(n => n.id).ToArray();
+        }
+        Assert.Equal(Names(1), Names(1));
+        Assert.NotEqual(Names(1), Names(2));
     }
 
     [Fact]
