@@ -15,6 +15,7 @@ public class ChangeUI : MonoBehaviour
     [SerializeField] private TweenPosition bg02Tween;
 
     private float fTime;
+    private bool isShow;
     private bool isHide;
 
     private Color[] colorArry = new[]
@@ -28,6 +29,11 @@ public class ChangeUI : MonoBehaviour
     private void Update()
     {
         // Uses real time because time scale may be slowed or zero while the screen is showing.
+        if (isShow && fTime < Time.realtimeSinceStartup)
+        {
+            isShow = false;
+            ShowDisAppearAnima();
+        }
         if (isHide && fTime < Time.realtimeSinceStartup)
         {
             isHide = false;
@@ -74,7 +80,8 @@ public class ChangeUI : MonoBehaviour
         ShowAppearAnima();
         // The switch to the covered state is timed from bg01's duration only, so bg02 should not
         // be set longer.
-        Invoke("ShowDisAppearAnima", bg01Tween.duration);
+        fTime = Time.realtimeSinceStartup + bg01Tween.duration;
+        isShow = true;
     }
 
     public void Hide()

@@ -213,7 +213,9 @@ public class ShellTests
         Assert.False(ran);
         Until(() => ran);
         Assert.True(covered);
-        // A transition started while this one slides out keeps its action.
+        // A transition started while this one slides out keeps its action, and runs it even
+        // when the first action stopped time (as the Five dialog's Continue does).
+        Time.timeScale = 0;
         bool again = false;
         shell.PlayBlackDelay(() => again = true);
         Until(() => again);
