@@ -61,6 +61,18 @@ public class ShellTests
         Assert.Same(start, shell.activeMenu);
         Assert.True(start.mainController.gameObject.activeSelf && top.settting.activeSelf);
         Assert.False(header.mainController.gameObject.activeSelf || shell.ballLight.activeSelf);
+        // Back at once from the shop: the start panel, still sliding out, turns and slides in.
+        start.ShopAction();
+        Frames(1);
+        top.BackAction();
+        float y = -1280;
+        for (int i = 0; i < 10; i++)
+        {
+            Frames(1);
+            Assert.True(start.mainController.transform.localPosition.y >= y);
+            y = start.mainController.transform.localPosition.y;
+        }
+        Assert.Equal(0, y);
     }
 
     [Fact]

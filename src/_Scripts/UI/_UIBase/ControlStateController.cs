@@ -118,6 +118,11 @@ namespace _Scripts.UI._UIBase
                     this.Awake();
                 }
 
+                if (this.state == ControlState.Dismiss)
+                {
+                    this.DisableTweenGroup(this.dismissTweenGroup);
+                }
+
                 this.StartTweenGroup(this.bringInTweenGroup);
                 this.SetCollidersActive(true);
                 this.state = ControlState.BringIn;
@@ -149,7 +154,7 @@ namespace _Scripts.UI._UIBase
 
         /// <summary>
         /// Resets each tween in the group to its start and stops it; used to stop a bring-in
-        /// halfway through before the dismiss starts.
+        /// halfway through before the dismiss starts, and a dismiss before the bring-in.
         /// </summary>
         public void DisableTweenGroup(int tweenGroup)
         {
