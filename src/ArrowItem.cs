@@ -249,7 +249,7 @@ public class ArrowItem : MonoBehaviour
 
     void UpdateTutor()
     {
-        if (Ball.Instance != null && Ball.Instance.isDunk == true)
+        if (Ball.Instance == null || Ball.Instance.isDunk == true)
         {
             HideTutorAll();
             return;
