@@ -87,12 +87,12 @@ namespace _Scripts.UI._UIBase
             }
 
             // Depth is the distance to the UI reference camera; with no camera set it falls back
-            // to Count + 1, so popups keep their insertion order.
+            // to one more than the top popup's depth, so popups keep their insertion order.
             float num = _instance.CalcDistBetween(obj);
             PopupStruct popupStruct = new PopupStruct(obj, text, -1f);
             if (num == -1f)
             {
-                num = (float) (_instance._stack.Count + 1);
+                num = _instance._stack.Count == 0 ? 1f : _instance._stack[_instance._stack.Count - 1]._depth + 1;
             }
 
             popupStruct._depth = num;
