@@ -61,7 +61,7 @@ namespace _Scripts.UI
 			{
 				// ratio 0.25 is one gap of four between five points; maxWinNum 3 gives a red fill
 				// of 0.5.
-				this.spriteProgressRed.fillAmount = (float)(maxWinNum - 1) * this.ratio;
+				this.spriteProgressRed.fillAmount = (maxWinNum - 1) * this.ratio;
 			}
 			else
 			{
@@ -109,13 +109,13 @@ namespace _Scripts.UI
 				if (num > 0)
 				{
 					// Bar grows by one gap over 1 s; num 2 goes from 0.25 to 0.5.
-					fillAmount = (float)(num - 1) * this.ratio;
+					fillAmount = (num - 1) * this.ratio;
 					this.spriteProgress.fillAmount = fillAmount;
-					float fTime = 0f;
-					while (fTime < 1f)
+					float moveTime = 0f;
+					while (moveTime < 1f)
 					{
-						fTime += Time.deltaTime;
-						pos.x += Time.deltaTime * (float)this.h;
+						moveTime += Time.deltaTime;
+						pos.x += Time.deltaTime * this.h;
 						fillAmount += Time.deltaTime * this.ratio;
 						this.spriteProgress.fillAmount = fillAmount;
 						yield return null;
@@ -126,13 +126,13 @@ namespace _Scripts.UI
 					this.spriteProgress.fillAmount = 0f;
 				}
 				this.point[num].spriteName = this.GetSpriteName(num, true);
-				float fTime2 = 0f;
+				float popTime = 0f;
 				float sc = 0.2f;
-				while (fTime2 < sc)
+				while (popTime < sc)
 				{
-					fTime2 += Time.deltaTime;
-					scale.x = fTime2 * 1f / sc;
-					scale.y = fTime2 * 1f / sc;
+					popTime += Time.deltaTime;
+					scale.x = popTime / sc;
+					scale.y = popTime / sc;
 					this.point[num].transform.localScale = scale;
 					yield return null;
 				}
@@ -154,31 +154,31 @@ namespace _Scripts.UI
 				}
 				if (num >= 0)
 				{
-					fillAmount = (float)(num + 1) * this.ratio;
+					fillAmount = (num + 1) * this.ratio;
 					this.spriteProgress.fillAmount = fillAmount;
 				}
 				else
 				{
 					this.spriteProgress.fillAmount = 0f;
 				}
-				float fTime5 = 0f;
-				float sc2 = 0.2f;
-				while (fTime5 < sc2)
+				float popTime = 0f;
+				float sc = 0.2f;
+				while (popTime < sc)
 				{
-					fTime5 += Time.deltaTime;
-					scale.x = fTime5 * 1f / sc2;
-					scale.y = fTime5 * 1f / sc2;
+					popTime += Time.deltaTime;
+					scale.x = popTime / sc;
+					scale.y = popTime / sc;
 					// Pops in the point after the last one reached.
 					this.point[num + 1].transform.localScale = scale;
 					yield return null;
 				}
 				if (num >= 0)
 				{
-					fTime5 = 0f;
-					while (fTime5 < 1f)
+					popTime = 0f;
+					while (popTime < 1f)
 					{
-						fTime5 += Time.deltaTime;
-						pos.x -= Time.deltaTime * (float)this.h;
+						popTime += Time.deltaTime;
+						pos.x -= Time.deltaTime * this.h;
 						fillAmount -= Time.deltaTime * this.ratio;
 						this.spriteProgress.fillAmount = fillAmount;
 						yield return null;
@@ -191,27 +191,27 @@ namespace _Scripts.UI
 			// -1 and 0 put it at -260.
 			if (num < 0)
 			{
-				pos.x = (float)(num - 1) * (float)this.h;
+				pos.x = (num - 1) * this.h;
 			}
 			else
 			{
-				pos.x = (float)(num - 2) * (float)this.h;
+				pos.x = (num - 2) * this.h;
 			}
 			this.thumb.transform.localPosition = pos;
-			float fTime6 = 0f;
+			float thumbTime = 0f;
 			// Scale goes 0.9 to 1.1 over 0.2 s, then back down to 1.0 by 0.3 s.
-			while (fTime6 < 0.3f)
+			while (thumbTime < 0.3f)
 			{
-				fTime6 += Time.deltaTime;
-				if (fTime6 < 0.2f)
+				thumbTime += Time.deltaTime;
+				if (thumbTime < 0.2f)
 				{
-					scale.x = 0.9f + fTime6;
-					scale.y = 0.9f + fTime6;
+					scale.x = 0.9f + thumbTime;
+					scale.y = 0.9f + thumbTime;
 				}
 				else
 				{
-					scale.x = 1.3f - fTime6;
-					scale.y = 1.3f - fTime6;
+					scale.x = 1.3f - thumbTime;
+					scale.y = 1.3f - thumbTime;
 				}
 				this.thumb.transform.localScale = scale;
 				yield return null;
@@ -222,7 +222,6 @@ namespace _Scripts.UI
 				ShellManager.Instance.ShowDialogResult(true);
 				base.Close();
 			}
-			yield break;
 		}
 
 		private string GetSpriteName(int num, bool isGet)
@@ -251,8 +250,8 @@ namespace _Scripts.UI
 			Vector3 pos = this.thumb.transform.localPosition;
 			if (this._isWin)
 			{
-				pos.x = (float)(num - 3) * (float)this.h;
-				float fillAmount = (float)(num - 1) * this.ratio;
+				pos.x = (num - 3) * this.h;
+				float fillAmount = (num - 1) * this.ratio;
 				this.spriteProgress.fillAmount = fillAmount;
 				this.thumb.transform.localPosition = pos;
 				float fTime = 0f;
@@ -261,8 +260,8 @@ namespace _Scripts.UI
 				while (fTime < sc)
 				{
 					fTime += Time.deltaTime;
-					scale.x = fTime * 1f / sc;
-					scale.y = fTime * 1f / sc;
+					scale.x = fTime / sc;
+					scale.y = fTime / sc;
 					this.point[num - 1].transform.localScale = scale;
 					yield return null;
 				}
@@ -270,7 +269,7 @@ namespace _Scripts.UI
 				while (fTime < 1f)
 				{
 					fTime += Time.deltaTime;
-					pos.x += Time.deltaTime * (float)this.h;
+					pos.x += Time.deltaTime * this.h;
 					fillAmount += Time.deltaTime * this.ratio;
 					this.spriteProgress.fillAmount = fillAmount;
 					this.thumb.transform.localPosition = pos;
@@ -279,21 +278,20 @@ namespace _Scripts.UI
 			}
 			else
 			{
-				pos.x = (float)(num - 3 + 2) * (float)this.h;
-				float fillAmount2 = (float)(num + 1) * this.ratio;
-				this.spriteProgress.fillAmount = fillAmount2;
-				float fTime2 = 0f;
-				while (fTime2 < 1f)
+				pos.x = (num - 3 + 2) * this.h;
+				float fillAmount = (num + 1) * this.ratio;
+				this.spriteProgress.fillAmount = fillAmount;
+				float fTime = 0f;
+				while (fTime < 1f)
 				{
-					fTime2 += Time.deltaTime;
-					pos.x -= Time.deltaTime * (float)this.h;
-					fillAmount2 -= Time.deltaTime * this.ratio;
-					this.spriteProgress.fillAmount = fillAmount2;
+					fTime += Time.deltaTime;
+					pos.x -= Time.deltaTime * this.h;
+					fillAmount -= Time.deltaTime * this.ratio;
+					this.spriteProgress.fillAmount = fillAmount;
 					this.thumb.transform.localPosition = pos;
 					yield return null;
 				}
 			}
-			yield break;
 		}
 
 		private void Update()
@@ -342,7 +340,7 @@ namespace _Scripts.UI
 		private void AdDone()
 		{
 			this.isReturn = true;
-			ShellManager.Instance.PlayBlackDelay(new Action(this.FianlAdDone));
+			ShellManager.Instance.PlayBlackDelay(this.FianlAdDone);
 			Debug.Log("show ads");
 		}
 
@@ -357,7 +355,7 @@ namespace _Scripts.UI
 			if (!this.isReturn)
 			{
 				this.isReturn = true;
-				ShellManager.Instance.PlayBlackDelay(new Action(this.FinalClose));
+				ShellManager.Instance.PlayBlackDelay(this.FinalClose);
 			}
 		}
 
@@ -381,7 +379,7 @@ namespace _Scripts.UI
 		{
 			AudioManager.Instance.PlaySound(SoundIds.Ui_click);
 			// Back runs only if the quit dialog confirms.
-			ShellManager.Instance.ShowDialogQuitGame(new Action(this.Back));
+			ShellManager.Instance.ShowDialogQuitGame(this.Back);
 			Debug.Log("show ads");
 		}
 
@@ -390,7 +388,7 @@ namespace _Scripts.UI
 			this.isReturn = true;
 			GameManager.Instance.HideAllActor();
 			AudioManager.Instance.StopSound(SoundIds.Bgm_game);
-			ShellManager.Instance.PlayBlackDelay(new Action(this.FinalBack));
+			ShellManager.Instance.PlayBlackDelay(this.FinalBack);
 		}
 
 		private void FinalBack()
