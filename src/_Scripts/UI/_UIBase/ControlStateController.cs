@@ -42,38 +42,37 @@ namespace _Scripts.UI._UIBase
             // Tweeners on this object come first, then children. GetComponentsInChildren also
             // includes this object, so its own tweeners appear twice.
             UITweener[] components = this.GetComponents<UITweener>();
-            UITweener[] array = null;
+            UITweener[] childTweens = null;
             if (this.findTweenersInChildren)
             {
-                array = this.GetComponentsInChildren<UITweener>(true);
+                childTweens = this.GetComponentsInChildren<UITweener>(true);
             }
 
             this.tweens = new UITweener[((components != null) ? components.Length : 0) +
-                                        ((array != null) ? array.Length : 0)];
-            int num = 0;
+                                        ((childTweens != null) ? childTweens.Length : 0)];
+            int index = 0;
             if (components != null)
             {
                 for (int i = 0; i < components.Length; i++)
                 {
-                    this.tweens[num++] = components[i];
+                    this.tweens[index++] = components[i];
                 }
             }
 
-            if (array != null)
+            if (childTweens != null)
             {
-                for (int j = 0; j < array.Length; j++)
+                for (int j = 0; j < childTweens.Length; j++)
                 {
-                    this.tweens[num++] = array[j];
+                    this.tweens[index++] = childTweens[j];
                 }
             }
 
             // Starting inactive, the show and hide tweens are disabled so none plays on load.
             if (this.tweens != null && this.state == ControlState.Inactive)
             {
-                UITweener[] array3 = this.tweens;
-                for (int k = 0; k < array3.Length; k++)
+                for (int k = 0; k < this.tweens.Length; k++)
                 {
-                    UITweener uitweener = array3[k];
+                    UITweener uitweener = this.tweens[k];
                     if (uitweener != null && uitweener.tweenGroup == this.bringInTweenGroup ||
                         uitweener.tweenGroup == this.dismissTweenGroup)
                     {
@@ -82,17 +81,16 @@ namespace _Scripts.UI._UIBase
                 }
             }
 
-            UITweener[] array4 = this.tweens;
-            for (int k = 0; k < array4.Length; k++)
+            for (int k = 0; k < this.tweens.Length; k++)
             {
-                UITweener uitweener2 = array4[k];
-                if ((uitweener2 != null && uitweener2.tweenGroup == this.bringInTweenGroup ||
-                     uitweener2.tweenGroup == this.dismissTweenGroup) && uitweener2.style != UITweener.Style.Once)
+                UITweener uitweener = this.tweens[k];
+                if ((uitweener != null && uitweener.tweenGroup == this.bringInTweenGroup ||
+                     uitweener.tweenGroup == this.dismissTweenGroup) && uitweener.style != UITweener.Style.Once)
                 {
                     // Completion is detected by Once tweens turning themselves off; Loop or
                     // PingPong tweens in these groups would keep the panel from ever settling.
                     Debug.LogError(" UI TWEEN Style is not set to ONCE. \n Tweener UnityEngine.Object name =  " +
-                                   uitweener2.gameObject.name + " \n Root Game object name" + this.gameObject.name);
+                                   uitweener.gameObject.name + " \n Root Game object name" + this.gameObject.name);
                 }
             }
 
@@ -298,10 +296,9 @@ namespace _Scripts.UI._UIBase
         /// </summary>
         private void SnapTweenGroup(int group)
         {
-            UITweener[] array = this.tweens;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < this.tweens.Length; i++)
             {
-                UITweener uitweener = array[i];
+                UITweener uitweener = this.tweens[i];
                 if (uitweener != null && uitweener.tweenGroup == group)
                 {
                     uitweener.Play(false);
@@ -313,10 +310,9 @@ namespace _Scripts.UI._UIBase
 
         private void StartTweenGroup(int group)
         {
-            UITweener[] array = this.tweens;
-            for (int i = 0; i < array.Length; i++)
+            for (int i = 0; i < this.tweens.Length; i++)
             {
-                UITweener uitweener = array[i];
+                UITweener uitweener = this.tweens[i];
                 if (uitweener != null && uitweener.tweenGroup == group)
                 {
                     uitweener.ResetToBeginning();
@@ -336,7 +332,7 @@ namespace _Scripts.UI._UIBase
                 return;
             }
 
-            bool flag = false;
+            bool isPlaying = false;
             foreach (UITweener uitweener in this.tweens)
             {
                 if (uitweener != null)
@@ -345,14 +341,14 @@ namespace _Scripts.UI._UIBase
                     {
                         if (uitweener.gameObject.activeSelf == true)
                         {
-                            flag = true;
+                            isPlaying = true;
                             break;
                         }
                     }
                 }
             }
 
-            if (flag)
+            if (isPlaying)
             {
                 return;
             }
