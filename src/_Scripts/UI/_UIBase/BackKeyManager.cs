@@ -80,22 +80,22 @@ namespace _Scripts.UI._UIBase
 
         private void AddToStackImpl(GameObject obj)
         {
-            string text = string.Empty;
+            string type = string.Empty;
             if (obj.GetComponent<UIDialog>() != null)
             {
-                text = obj.GetComponent<UIDialog>().GetType().ToString();
+                type = obj.GetComponent<UIDialog>().GetType().ToString();
             }
 
             // Depth is the distance to the UI reference camera; with no camera set it falls back
             // to one more than the top popup's depth, so popups keep their insertion order.
-            float num = _instance.CalcDistBetween(obj);
-            PopupStruct popupStruct = new PopupStruct(obj, text, -1f);
-            if (num == -1f)
+            float depth = _instance.CalcDistBetween(obj);
+            PopupStruct popupStruct = new PopupStruct(obj, type, -1f);
+            if (depth == -1f)
             {
-                num = _instance._stack.Count == 0 ? 1f : _instance._stack[_instance._stack.Count - 1]._depth + 1;
+                depth = _instance._stack.Count == 0 ? 1f : _instance._stack[_instance._stack.Count - 1]._depth + 1;
             }
 
-            popupStruct._depth = num;
+            popupStruct._depth = depth;
             _instance.AddToStackImpl(popupStruct);
         }
 
@@ -125,11 +125,11 @@ namespace _Scripts.UI._UIBase
 
         /// <summary>
         /// Binary-style search for the first slot whose neighbour depth is &gt;= the new depth; a
-        /// full tie breaks the loop and inserts at num.
+        /// full tie breaks the loop and inserts at loc.
         /// </summary>
         private void InsertImpl(float depth, PopupStruct ps)
         {
-            int num = _instance._stack.Count / 2;
+            int loc = _instance._stack.Count / 2;
             Debug.Log("LORROVIA --> stack count --> " + _instance._stack.Count);
             for (int i = 0; i < _instance._stack.Count; i++)
             {
@@ -138,64 +138,64 @@ namespace _Scripts.UI._UIBase
 
             while (true)
             {
-                Debug.Log("LORROVIA --> loc is --> " + num);
-                if (_instance._stack[num]._depth < depth)
+                Debug.Log("LORROVIA --> loc is --> " + loc);
+                if (_instance._stack[loc]._depth < depth)
                 {
-                    if (num + 1 >= _instance._stack.Count)
+                    if (loc + 1 >= _instance._stack.Count)
                     {
                         _instance._stack.Add(ps);
                         return;
                     }
 
-                    if (_instance._stack[num + 1]._depth >= depth)
+                    if (_instance._stack[loc + 1]._depth >= depth)
                     {
-                        _instance._stack.Insert(num + 1, ps);
+                        _instance._stack.Insert(loc + 1, ps);
                         return;
                     }
 
-                    num += (_instance._stack.Count - num) / 2;
-                    if (num > _instance._stack.Count)
+                    loc += (_instance._stack.Count - loc) / 2;
+                    if (loc > _instance._stack.Count)
                     {
-                        num = _instance._stack.Count - 1;
+                        loc = _instance._stack.Count - 1;
                     }
                 }
                 else
                 {
-                    if (_instance._stack[num]._depth <= depth)
+                    if (_instance._stack[loc]._depth <= depth)
                     {
                         break;
                     }
 
-                    if (num - 1 < 0)
+                    if (loc - 1 < 0)
                     {
                         _instance._stack.Insert(0, ps);
                         return;
                     }
 
-                    if (_instance._stack[num - 1]._depth <= depth)
+                    if (_instance._stack[loc - 1]._depth <= depth)
                     {
-                        _instance._stack.Insert(num, ps);
+                        _instance._stack.Insert(loc, ps);
                         return;
                     }
 
-                    if (num == 1)
+                    if (loc == 1)
                     {
-                        num = 0;
+                        loc = 0;
                     }
                     else
                     {
-                        num -= num / 2;
+                        loc -= loc / 2;
                     }
 
-                    Debug.Log("LORROVIA --> new loc is --> " + num);
-                    if (num < 0)
+                    Debug.Log("LORROVIA --> new loc is --> " + loc);
+                    if (loc < 0)
                     {
-                        num = 0;
+                        loc = 0;
                     }
                 }
             }
 
-            _instance._stack.Insert(num, ps);
+            _instance._stack.Insert(loc, ps);
         }
 
         /// <summary>
