@@ -232,7 +232,7 @@ public class CameraStateDunk : CameraState
     private GameObject OffsetLookat;
 
     private Vector3 pos0;
-    private Vector3 pos1;
+    private Vector3 rot;
     private Vector3[] framePos;
     private Vector3[] frameRot;
     private float[] frameTime;
@@ -240,8 +240,8 @@ public class CameraStateDunk : CameraState
     private Vector3 prePos;
     private Vector3 preRot;
     private float ratio;
-    private bool flag1;
-    private bool flag2;
+    private bool isSpeed1Set;
+    private bool isSpeed2Set;
     private bool isFirst;
     private bool isEnd;
     private bool isStep;
@@ -282,9 +282,9 @@ public class CameraStateDunk : CameraState
             // Converts the table offset from the actor's local axes to world space, for example
             // (0, 1, 2) means 1 up and 2 forward of the head.
             pos0 = pos0.x * actorTs.right + pos0.y * actorTs.up + pos0.z * actorTs.forward;
-            pos1 = frameRot[0];
+            rot = frameRot[0];
             posTs.transform.position = pos0 + headTs.transform.position;
-            posTs.transform.rotation = actorTs.transform.rotation * Quaternion.Euler(pos1);
+            posTs.transform.rotation = actorTs.transform.rotation * Quaternion.Euler(rot);
             lookAtTs.transform.position = posTs.transform.position + posTs.transform.forward;
         }
         else
@@ -305,16 +305,16 @@ public class CameraStateDunk : CameraState
                     if (!GameManager.Instance.isTest)
                     {
                         // Entering segment 2 and segment 3 each switches time scale once per dunk;
-                        // flag1 and flag2 are reset only in Activate.
-                        if (i == 2 && !flag1)
+                        // isSpeed1Set and isSpeed2Set are reset only in Activate.
+                        if (i == 2 && !isSpeed1Set)
                         {
-                            flag1 = true;
+                            isSpeed1Set = true;
                             Time.timeScale = CsvUtils.GetDunk(dunkId).dunkLensSpeed[1];
                         }
 
-                        if (i == 3 && !flag2)
+                        if (i == 3 && !isSpeed2Set)
                         {
-                            flag2 = true;
+                            isSpeed2Set = true;
                             Time.timeScale = CsvUtils.GetDunk(dunkId).dunkLensSpeed[2];
                         }
                     }
@@ -323,9 +323,9 @@ public class CameraStateDunk : CameraState
                     ratio = (currentTime - preTime) / (frameTime[i] - preTime);
                     pos0 = prePos + ratio * (framePos[i] - prePos);
                     pos0 = pos0.x * actorTs.right + pos0.y * actorTs.up + pos0.z * actorTs.forward;
-                    pos1 = preRot + ratio * (frameRot[i] - preRot);
+                    rot = preRot + ratio * (frameRot[i] - preRot);
                     posTs.transform.position = pos0 + headTs.transform.position;
-                    posTs.transform.rotation = actorTs.transform.rotation * Quaternion.Euler(pos1);
+                    posTs.transform.rotation = actorTs.transform.rotation * Quaternion.Euler(rot);
                     lookAtTs.transform.position = posTs.transform.position + posTs.transform.forward;
                     break;
                 }
@@ -341,9 +341,9 @@ public class CameraStateDunk : CameraState
                 isEnd = true;
                 pos0 = framePos[3];
                 pos0 = pos0.x * actorTs.right + pos0.y * actorTs.up + pos0.z * actorTs.forward;
-                pos1 = frameRot[3];
+                rot = frameRot[3];
                 posTs.transform.position = pos0 + headTs.transform.position;
-                posTs.transform.rotation = actorTs.transform.rotation * Quaternion.Euler(pos1);
+                posTs.transform.rotation = actorTs.transform.rotation * Quaternion.Euler(rot);
                 lookAtTs.transform.position = posTs.transform.position + posTs.transform.forward;
             }
         }
@@ -375,8 +375,8 @@ public class CameraStateDunk : CameraState
         GameCamera.Instance.MainCamera.fieldOfView = dl.field;
         isFirst = true;
         isEnd = false;
-        flag1 = false;
-        flag2 = false;
+        isSpeed1Set = false;
+        isSpeed2Set = false;
         currentTime = 0;
         for (int i = 0; i < 4; i++)
         {
@@ -625,7 +625,6 @@ public class CameraStateShopScene : CameraState
     public override void Activate(Actor actor)
     {
         base.Activate(actor);
-        var id = LocalDataManager.GetInventoryId(E_InventoryType.Role);
         // Every activation puts the view back to a fixed pose, dropping any earlier drag or
         // rotation.
         DefaultPos.position = new Vector3(0,13,25);
