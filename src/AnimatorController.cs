@@ -127,7 +127,6 @@ public class AnimatorController : MonoBehaviour
                 break;
             case E_MoveType.Dunk:
                 {
-                    int id = GetSkinId();
                     PlayAnimation(getDunkName(dunkId), 1);
                     // Dunk ids are 1-based while the position curves are indexed from zero, hence
                     // the minus one.
@@ -178,9 +177,7 @@ public class AnimatorController : MonoBehaviour
                 {
                     bool isCatcher = Ball.Instance.IsBallCatcher(actor);
                     float actorSpeed = actor.bumpController.speed;
-                    float idleSpeed = actor.bumpController.speed;
-                    float m_IdleSpeed = actor.roleAttri.m_IdleSpeed;
-                    bool isRun = actorSpeed > m_IdleSpeed;
+                    bool isRun = actorSpeed > actor.roleAttri.m_IdleSpeed;
                     // A ball carrier never enters the sprint state, however fast they move.
                     bool isSprinting = (actorSpeed > actor.roleAttri.m_SprintSpeed) && !isCatcher;
                     E_MoveType state = E_MoveType.Idle;
@@ -231,8 +228,8 @@ public class AnimatorController : MonoBehaviour
                             {
                                 // Run playback speed scales with actual speed: at half the sprint
                                 // speed the fraction is 0.5, giving 0.5 + 0.5 * (1.3 - 0.5) = 0.9.
-                                float Num = Mathf.InverseLerp(0, actor.roleAttri.m_SprintSpeed, actorSpeed);
-                                float actorRunAnimaSpeed = Mathf.Lerp(0.5f, runAnimSpeed, Num);
+                                float sprintRatio = Mathf.InverseLerp(0, actor.roleAttri.m_SprintSpeed, actorSpeed);
+                                float actorRunAnimaSpeed = Mathf.Lerp(0.5f, runAnimSpeed, sprintRatio);
                                 PlayAnimation(MyAnimationName.Run, actorRunAnimaSpeed);
                             }
                             state = isCatcher ? E_MoveType.Hold : E_MoveType.Runing;

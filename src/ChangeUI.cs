@@ -66,7 +66,6 @@ public class ChangeUI : MonoBehaviour
         bg01Tween.transform.position = bg01Tween.from;
         bg02Tween.transform.position = bg02Tween.from;
 
-        var id = LocalDataManager.GetInventoryId(E_InventoryType.Scene);
         for (var i = 0; i < bg01Tween.transform.childCount; i++)
         {
             bg01Tween.transform.GetChild(i).GetComponent<UISprite>().color = Color.white;
