@@ -26,9 +26,9 @@ public class ArrowItem : MonoBehaviour
         // The reference layout is 720 x 1280 (9:16). Screens taller than that keep a width of 720
         // and grow the height; wider screens keep 1280 and grow the width, for example a 1080 x
         // 1920 screen gives exactly 720 x 1280.
-        float aspectRate = (float)Screen.width / (0.5625f * Screen.height);
-        float inversAspectRate = 1 / ((float)Screen.width / (0.5625f * Screen.height));
-        if ((float)Screen.height / (float)Screen.width > 1.777777777f)
+        float aspectRate = Screen.width / (0.5625f * Screen.height);
+        float inversAspectRate = 1 / (Screen.width / (0.5625f * Screen.height));
+        if ((float)Screen.height / Screen.width > 1.777777777f)
         {
             uiHeight = inversAspectRate * 1280;
             uiWidth = 720;
@@ -370,8 +370,6 @@ public class ArrowItem : MonoBehaviour
     private float inScreenTime;
     public Vector3 ConvertObjToViewPos(Vector3 obj)
     {
-        float uiHei = uiHeight;
-        float uiWidth = this.uiWidth;
         isInScreen = true;
         // Viewport z is the depth in front of the camera; a negative z means the ball is behind
         // it, and its x and y come out mirrored.
@@ -403,21 +401,21 @@ public class ArrowItem : MonoBehaviour
 
             // The vertical tests compare against zero rather than the margin, so a point near the
             // top or bottom edge that is still on screen stays unclamped.
-            if ((normalizedPos.y) * uiHei < 0)
+            if ((normalizedPos.y) * uiHeight < 0)
             {
                 yPos = boundY;
                 screenIndex = 2;
                 isInScreen = false;
             }
-            else if (uiHei * (1 - (normalizedPos.y)) < 0)
+            else if (uiHeight * (1 - (normalizedPos.y)) < 0)
             {
-                yPos = uiHei - boundY;
+                yPos = uiHeight - boundY;
                 screenIndex = 3;
                 isInScreen = false;
             }
             else
             {
-                yPos = (normalizedPos.y) * uiHei;
+                yPos = (normalizedPos.y) * uiHeight;
             }
             if (yPos <= 0)
             {
