@@ -40,52 +40,50 @@ public static class LocalDataManager
 
     public static void SetLocalData(LocalDataType name, int num)
     {
-        // Concatenating with an empty string gives the enum name, the same key that
-        // name.ToString() produces in the array methods.
-        PlayerPrefs.SetInt(string.Concat(name, string.Empty), num);
+        PlayerPrefs.SetInt(name.ToString(), num);
     }
 
     public static int GetLocalData(LocalDataType name, int num)
     {
-        return PlayerPrefs.GetInt(string.Concat(name, string.Empty), num);
+        return PlayerPrefs.GetInt(name.ToString(), num);
     }
 
     public static void SetLocalData(LocalDataType name, bool ok)
     {
-        PlayerPrefs.SetInt(string.Concat(name, string.Empty), ok ? 1 : 0);
+        PlayerPrefs.SetInt(name.ToString(), ok ? 1 : 0);
     }
 
     public static bool GetLocalData(LocalDataType name)
     {
         // A key that was never set reads as true here, because the fallback is 1.
-        return PlayerPrefs.GetInt(string.Concat(name, string.Empty), 1) == 1;
+        return PlayerPrefs.GetInt(name.ToString(), 1) == 1;
     }
     public static bool GetLocalData(LocalDataType name, bool defaultValue)
     {
         // -1 marks a missing key, so the caller's default is used instead of treating the value as
         // false. A stored -1 also reads as missing, but the bool setter only writes 0 or 1.
-        int intResult = PlayerPrefs.GetInt(string.Concat(name, string.Empty), -1);
+        int intResult = PlayerPrefs.GetInt(name.ToString(), -1);
         if (intResult == -1) return defaultValue;
         return intResult == 1;
     }
     public static void SetLocalData(LocalDataType name, float num)
     {
-        PlayerPrefs.SetFloat(string.Concat(name, string.Empty), num);
+        PlayerPrefs.SetFloat(name.ToString(), num);
     }
 
     public static float GetLocalData(LocalDataType name, float num)
     {
-        return PlayerPrefs.GetFloat(string.Concat(name, string.Empty), num);
+        return PlayerPrefs.GetFloat(name.ToString(), num);
     }
 
     public static void SetLocalData(LocalDataType name, string num)
     {
-        PlayerPrefs.SetString(string.Concat(name, string.Empty), num);
+        PlayerPrefs.SetString(name.ToString(), num);
     }
 
     public static string GetLocalData(LocalDataType name, string num)
     {
-        return PlayerPrefs.GetString(string.Concat(name, string.Empty), num);
+        return PlayerPrefs.GetString(name.ToString(), num);
     }
 
     public static void SetIntArray(LocalDataType name, params int[] intArray)
@@ -117,14 +115,14 @@ public static class LocalDataManager
         {
             // Any entry that is not an integer makes Convert.ToInt32 throw.
             string[] keys = PlayerPrefs.GetString(key).Split(new []{"|"[0]});
-            int[] ddbbArr = new int[keys.Length];
+            int[] values = new int[keys.Length];
 
             for (int i = 0; i < keys.Length; i++)
             {
-                ddbbArr[i] = System.Convert.ToInt32(keys[i]);
+                values[i] = System.Convert.ToInt32(keys[i]);
             }
 
-            return ddbbArr;
+            return values;
         }
         // A missing key returns an empty array, never null.
         return new int[0];
