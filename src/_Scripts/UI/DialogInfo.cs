@@ -21,7 +21,7 @@ namespace _Scripts.UI
             // Rank ids start at 1 and come in groups of three steps per tier: id 7 gives step 0
             // (shown as "I") and tier 2.
             int step = (rank.id - 1) %3;
-            int num = (rank.id - 1) / 3;
+            int rankNum = (rank.id - 1) / 3;
 
             labelNum.text = exp.ToString();
             switch(step){
@@ -38,11 +38,11 @@ namespace _Scripts.UI
                     break;
             }
 
-            rankLogo.spriteName = HelpUtil.GetRankLogoName(num);
+            rankLogo.spriteName = HelpUtil.GetRankLogoName(rankNum);
             rankLogo.MakePixelPerfect();
             // The effect is moved onto the tier's slot, so texArry needs an entry for every tier
-            // index that num can reach.
-            fxObj.transform.position = texArry[num].transform.position;
+            // index that rankNum can reach.
+            fxObj.transform.position = texArry[rankNum].transform.position;
         }
 
 

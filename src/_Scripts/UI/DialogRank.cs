@@ -27,9 +27,9 @@ namespace _Scripts.UI
 
             // Current time in units of rankRefreshTime, compared with the stored unit to tell how
             // many refresh periods have passed.
-            int first = (int)(System.DateTime.Now.Ticks / HelpUtil.rankRefreshTime);
-            int second = LocalDataManager.GetLocalData(LocalDataType.RankTime, 0);
-            int deltaTime = first - second;
+            int nowTime = (int)(System.DateTime.Now.Ticks / HelpUtil.rankRefreshTime);
+            int rankTime = LocalDataManager.GetLocalData(LocalDataType.RankTime, 0);
+            int deltaTime = nowTime - rankTime;
 
             nowList = GameManager.Instance.fakeRankManager.GetRankList(deltaTime);
 

@@ -103,8 +103,7 @@ namespace _Scripts.UI
         {
             // The hand fades out over one second, alpha tracking the time left, and is then
             // disabled.
-            float fTime = 1;
-            float time = fTime;
+            float time = 1;
             
             while (time > 0)
             {

@@ -42,7 +42,7 @@ namespace _Scripts.UI
                 ball.transform.localPosition = HelpUtil.defBallPos;
                 // Shop balls are kinematic so physics does not move them while they are displayed.
                 ball.GetComponent<Rigidbody>().isKinematic = true;
-                BallRot q = ball.AddComponent<BallRot>();
+                BallRot ballRot = ball.AddComponent<BallRot>();
 
                 ball.SetActive(false);
 
@@ -56,9 +56,9 @@ namespace _Scripts.UI
                 // The shadow is a sibling of the ball, not a child, so it does not rotate with the
                 // ball; ShadowFollow keeps it under the ball.
                 shadow.transform.parent = ball.transform.parent;
-                ShadowFollow f = shadow.AddComponent<ShadowFollow>();
-                f.target = ball.transform;
-                q.shadow = shadow;
+                ShadowFollow follow = shadow.AddComponent<ShadowFollow>();
+                follow.target = ball.transform;
+                ballRot.shadow = shadow;
 
                 //Fx
                 if (QualityManager.isShowFx())

@@ -110,9 +110,9 @@ namespace _Scripts.UI
             // outlines turned off.
             if (!QualityManager.isShowShadowAndOutline())
             {
-                GameObject shadow1 = Instantiate(Resources.Load("Misc/RoleShadow")) as GameObject;
-                shadow1.transform.parent = roleObj.transform;
-                shadow1.transform.localPosition = Vector3.zero;
+                GameObject roleShadow = Instantiate(Resources.Load("Misc/RoleShadow")) as GameObject;
+                roleShadow.transform.parent = roleObj.transform;
+                roleShadow.transform.localPosition = Vector3.zero;
             }
 
             GameManager.Instance.SetActorSkin(roleObj, false);
