@@ -4,7 +4,7 @@ using _Scripts.UI._UIBase;
 using Xunit;
 using static TestScene;
 
-// Issue 8: the rewarded videos, each joined to its flow.
+// The rewarded videos, each joined to its flow.
 public class AdTests
 {
     static int reward => GlobalCsv.Get().diaCountAD;

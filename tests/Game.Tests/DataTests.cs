@@ -7,7 +7,7 @@ using UnityEngine;
 using Xunit;
 using static TestScene;
 
-// Issue 3: the tables as the start menu and the dunk camera read them.
+// The tables as the start menu and the dunk camera read them.
 public class DataTests
 {
     [Fact]

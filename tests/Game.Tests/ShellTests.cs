@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static TestScene;
 
-// Issue 6: the menus, dialogs, back key and transition, through ShellManager.
+// The menus, dialogs, back key and transition, through ShellManager.
 public class ShellTests
 {
     static AudioSource music => AudioManager.Instance.audioSources[Array.IndexOf(AudioManager.Instance.soundIds, SoundIds.Bgm_ui)];

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 using static TestScene;
 
-// Issue 7: the shop items, the new flags, the leaderboard rows and the purchase packs.
+// The shop items, the new flags, the leaderboard rows and the purchase packs.
 public class ShopTests
 {
     static ShopHeader header => (ShopHeader)shell.headerMap[E_HeaderType.ShopHeader];
