@@ -18,7 +18,7 @@ public class TutorMananger : MonoBehaviour
         GameObject asset = Resources.Load("Misc/TutorStep") as GameObject;
         for (int i = 0; i < steps.Length; i++)
         {
-            steps[i] = Instantiate(asset) as GameObject;
+            steps[i] = Instantiate(asset);
             steps[i].SetActive(false);
         }
     }

@@ -18,7 +18,7 @@ namespace _Scripts.UI
             // Builds six rows stacked downward from root, 140 units apart: row 3 sits at y = -420.
             for (int i=0; i<6; i++)
             {
-                GameObject go = GameObject.Instantiate(purchaseItem) as GameObject;
+                GameObject go = GameObject.Instantiate(purchaseItem);
 
                 go.transform.parent = this.root;
                 go.transform.localPosition = new Vector3(0, -i*h, 0);

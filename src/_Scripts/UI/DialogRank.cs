@@ -68,7 +68,7 @@ namespace _Scripts.UI
 
             for (int i = 0; i < 10; i++)
             {
-                loopItemArry[i] = GameObject.Instantiate(_prefab) as GameObject;
+                loopItemArry[i] = GameObject.Instantiate(_prefab);
                 loopItemArry[i].transform.parent = wrapContent.transform;
                 loopItemArry[i].transform.localScale = Vector3.one;
                 loopItemArry[i].transform.localPosition = Vector3.zero;

@@ -37,7 +37,7 @@ namespace _Scripts.UI
             for (int i = 0; i < indexList.Count; i++)
             {
                 GameObject ballAsset = Resources.Load("Ball/" + CsvUtils.GetBall(indexList[i]).resource) as GameObject;
-                GameObject ball = GameObject.Instantiate(ballAsset) as GameObject;
+                GameObject ball = GameObject.Instantiate(ballAsset);
                 ball.transform.parent = GameManager.Instance.shopRoot;
                 ball.transform.localPosition = HelpUtil.defBallPos;
                 // Shop balls are kinematic so physics does not move them while they are displayed.
@@ -52,7 +52,7 @@ namespace _Scripts.UI
                 NGUITools.SetChildLayer(ball.transform, HelpUtil.ballLayer);
 
                 GameObject shadowAsset = Resources.Load("Misc/BallShadow") as GameObject;
-                GameObject shadow = GameObject.Instantiate(shadowAsset) as GameObject;
+                GameObject shadow = GameObject.Instantiate(shadowAsset);
                 // The shadow is a sibling of the ball, not a child, so it does not rotate with the
                 // ball; ShadowFollow keeps it under the ball.
                 shadow.transform.parent = ball.transform.parent;
@@ -64,7 +64,7 @@ namespace _Scripts.UI
                 if (QualityManager.isShowFx())
                 {
                     GameObject bollFxAsset = Resources.Load(CsvUtils.GetBallFxName(indexList[i])) as GameObject;
-                    GameObject bollFx = GameObject.Instantiate(bollFxAsset) as GameObject;
+                    GameObject bollFx = GameObject.Instantiate(bollFxAsset);
                     bollFx.transform.parent = ball.transform;
                     bollFx.transform.localPosition = Vector3.zero;
                     bollFx.transform.localScale = Vector3.one;
@@ -74,7 +74,7 @@ namespace _Scripts.UI
             }
 
             GameObject shopItemAsset = Resources.Load("UI/Item/ShopItem") as GameObject;
-            GameObject shopItemObj = GameObject.Instantiate(shopItemAsset) as GameObject;
+            GameObject shopItemObj = GameObject.Instantiate(shopItemAsset);
             shopItemObj.transform.parent = mainController.transform;
             shopItemObj.transform.localPosition = Vector3.zero;
             shopItemObj.transform.localScale = Vector3.one;

@@ -40,7 +40,7 @@ namespace _Scripts.UI
             for (int i = 0; i < indexList.Count; i++)
             {
                 GameObject playerAsset = Resources.Load("Actor/" + CsvUtils.GetRole(indexList[i]).resource) as GameObject;
-                GameObject player = GameObject.Instantiate(playerAsset) as GameObject;
+                GameObject player = GameObject.Instantiate(playerAsset);
                 player.transform.parent = GameManager.Instance.shopRoot;
                 player.transform.localPosition = HelpUtil.defRolePos;
                 player.transform.localScale = HelpUtil.GetActorScale(CsvUtils.GetRole(indexList[i]).modelType);
@@ -54,7 +54,7 @@ namespace _Scripts.UI
                 if (!QualityManager.isShowShadowAndOutline())
                 {
                     GameObject asset = Resources.Load("Misc/RoleShadow") as GameObject;
-                    GameObject go = GameObject.Instantiate(asset) as GameObject;
+                    GameObject go = GameObject.Instantiate(asset);
                     go.transform.parent = player.transform;
                     go.transform.localPosition = Vector3.zero;
                 }
@@ -63,7 +63,7 @@ namespace _Scripts.UI
             }
 
             GameObject shopItemAsset = Resources.Load("UI/Item/ShopItem") as GameObject;
-            GameObject shopItemObj = GameObject.Instantiate(shopItemAsset) as GameObject;
+            GameObject shopItemObj = GameObject.Instantiate(shopItemAsset);
             shopItemObj.transform.parent = mainController.transform;
             shopItemObj.transform.localPosition = Vector3.zero;
             shopItemObj.transform.localScale = Vector3.one;

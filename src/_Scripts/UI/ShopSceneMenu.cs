@@ -33,7 +33,7 @@ namespace _Scripts.UI
                 indexList = CsvUtils.GetInventoryKey(E_InventoryType.Scene);
 
                 GameObject shopItemAsset = Resources.Load("UI/Item/ShopItem") as GameObject;
-                GameObject shopItemObj = GameObject.Instantiate(shopItemAsset) as GameObject;
+                GameObject shopItemObj = GameObject.Instantiate(shopItemAsset);
 
                 shopItemObj.transform.parent = mainController.transform;
                 shopItemObj.transform.localPosition = Vector3.zero;
