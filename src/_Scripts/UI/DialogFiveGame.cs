@@ -161,23 +161,23 @@ namespace _Scripts.UI
 				{
 					this.spriteProgress.fillAmount = 0f;
 				}
-				float popTime = 0f;
+				float stepTime = 0f;
 				float sc = 0.2f;
-				while (popTime < sc)
+				while (stepTime < sc)
 				{
-					popTime += Time.deltaTime;
-					scale.x = popTime / sc;
-					scale.y = popTime / sc;
+					stepTime += Time.deltaTime;
+					scale.x = stepTime / sc;
+					scale.y = stepTime / sc;
 					// Pops in the point after the last one reached.
 					this.point[num + 1].transform.localScale = scale;
 					yield return null;
 				}
 				if (num >= 0)
 				{
-					popTime = 0f;
-					while (popTime < 1f)
+					stepTime = 0f;
+					while (stepTime < 1f)
 					{
-						popTime += Time.deltaTime;
+						stepTime += Time.deltaTime;
 						pos.x -= Time.deltaTime * this.h;
 						fillAmount -= Time.deltaTime * this.ratio;
 						this.spriteProgress.fillAmount = fillAmount;
