@@ -27,7 +27,7 @@ public class ArrowItem : MonoBehaviour
         // and grow the height; wider screens keep 1280 and grow the width, for example a 1080 x
         // 1920 screen gives exactly 720 x 1280.
         float aspectRate = Screen.width / (0.5625f * Screen.height);
-        float inversAspectRate = 1 / (Screen.width / (0.5625f * Screen.height));
+        float inversAspectRate = 1 / aspectRate;
         if ((float)Screen.height / Screen.width > 1.777777777f)
         {
             uiHeight = inversAspectRate * 1280;
